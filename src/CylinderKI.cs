@@ -87,8 +87,9 @@ public class CylinderKI : MonoBehaviour
 		}
 		
 		// Taken before GetBallPosToLie, which zeroes ratings while searching; without difficulty,
-		// so it is the true maximum.
-		m_fHighestRating = GetHighestRating ( ref m_BothPlaceRatings,false ).fRating;
+		// so it is the true maximum, or 0 when no cell rates above 0.
+		PlaceRating Highest = GetHighestRating ( ref m_BothPlaceRatings,false );
+		m_fHighestRating = Highest == null ? 0 : Highest.fRating;
 		return GetBallPosToLie ();
 		
 	}

@@ -62,8 +62,11 @@ public class GUIfunctions : MonoBehaviour
 	void Update()
 	{
 		// Runs every frame, so while no profile is selected (index -1) the create-profile fades
-		// restart each frame. m_GameData must already be assigned, because Update never does the
-		// lazy lookup.
+		// restart each frame.
+		if( m_GameData == null )
+		{
+			GetGameData();
+		}
 		if( m_GameData.m_iSelectedProfile == -1 )
 		{
 			//The user never choose a profile and should create one
@@ -127,13 +130,16 @@ public class GUIfunctions : MonoBehaviour
 		
 		PlayerProfile PP = new PlayerProfile();
 		PP.m_sName = name;
-		// The row is built whatever sOption is, but the profile is added only for "Main". With any
-		// other option, a row appears with no profile behind it.
+		// "Main" selects the new profile, "Second" makes it the second player.
 		CreateSingleProfileRow( name );
 
 		if( sOption == "Main" )
 		{	
 			m_GameData.SetProfile( m_GameData.AddProfile( PP ) );
+		}
+		else if( sOption == "Second" )
+		{
+			m_GameData.SetSecondPlayer( m_GameData.AddProfile( PP ) );
 		}
 	}
 	public void ShowOnlyMainMenu()
@@ -395,9 +401,8 @@ public class GUIfunctions : MonoBehaviour
 		GameObject PR = (GameObject)Instantiate( m_PrefabProfileSelectionRow );
 		GUIProfileRow R = PR.GetComponent< GUIProfileRow >();
 		
-		// Passes m_bSelectMainProfile where GUIFunk passes its negation. The row's second-profile
-		// flag is true here for main selection.
-		R.AddProfileRow( sName, m_GameData, m_bSelectMainProfile );
+		// The row's second-profile flag is set while picking the second player.
+		R.AddProfileRow( sName, m_GameData, !m_bSelectMainProfile );
 		
 		m_ProfileRows.Add( R );
 		
@@ -505,8 +510,7 @@ public class GUIfunctions : MonoBehaviour
 			else
 			{
 				SetPanelStatus( m_goCreateProfile, true );
-				// The create button message switches to "Second", but CreateAndSelect only selects
-				// for "Main", so the new profile is added without being set as the second player.
+				// The create button now makes the new profile the second player.
 				m_ProfileCreateButton.Message = "Second";
 			}	
 		}

@@ -271,7 +271,7 @@ public void GameOverCheck()
 						Restart();
 					}
 
-					break;
+					return;
 				}
 			}
 		}
@@ -816,12 +816,15 @@ private void CalcScore(Cylinder C)
 	// Time bonus: up to 100 points, e.g. 15 s left of 30 gives 50.
 	Score += m_fTimer/30f*100f;
 	
-	Vector3 v3 = new Vector3(C.x,C.m_Balls.Count-1,C.z);
+	Vector3 v3 = new Vector3(C.x,C.m_Balls.Count,C.z);
 	
 	float Rating = m_CylinderKI.GetRatingFromPos(ref m_CylinderKI.m_BothPlaceRatings,v3);
 	// Position bonus scaled to 1000 by the highest rating; e.g. a rating half of the highest adds
-	// 500.
-	Score += 1000f * Rating/m_CylinderKI.m_fHighestRating;
+	// 500. With no cell rated above 0 there is no bonus.
+	if(m_CylinderKI.m_fHighestRating > 0)
+	{
+		Score += 1000f * Rating/m_CylinderKI.m_fHighestRating;
+	}
     if (m_GameData.GetCurrentPlayerProfile().m_iGameMode != Game.GameMode.hundretballs)
     {
         List<FourInARow> FIARList = new List<FourInARow>();
@@ -1006,7 +1009,8 @@ private void DestroyBallsInARow()
 				{
 					Ball b = GetBallAtPos(FIAR.v3Pos+FIAR.v3Dir*ij);
 					Instantiate(m_goWinParticle,b.gameObject.transform.position,Quaternion.identity);
-					if(b != null)
+					// A line is found from both of its ends; each ball is removed once.
+					if(b != null && !Balls.Contains(b.gameObject))
 					{
 						Balls.Add(b.gameObject);
 					}

@@ -166,8 +166,8 @@ public class InGameGUIfunc : MonoBehaviour {
 		
 		string sLabel="Winner: ";
 		
-		// When m_bPlayer1 is false, the selected profile is named as the winner.
-		if(!m_Game.m_bPlayer1)
+		// Winner 0 is the selected profile.
+		if(GameStats.m_iWinner == 0)
 		{
 			sLabel+= m_GameData.GetCurrentPlayerProfile().m_sName;
 		}
