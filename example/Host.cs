@@ -130,7 +130,7 @@ public class Host
 		foreach( GameObject go in shown )
 		{
 			UILabel label = go.GetComponent<UILabel>();
-			if( label != null && label.text != "" ) sb.AppendLine( go.name + ": " + label.text.TrimEnd( '\n' ).Replace( "\n", " | " ) );
+			if( label != null && !string.IsNullOrEmpty( label.text ) ) sb.AppendLine( go.name + ": " + label.text.TrimEnd( '\n' ).Replace( "\n", " | " ) );
 		}
 		// Every checked box, shown or not: the menu's settings live on panels that NGUI's own
 		// tweens opened in the scene.
