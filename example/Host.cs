@@ -13,6 +13,7 @@ public class Host
 	public Host( string sPrefsFile, bool bLetThemPlay )
 	{
 		Engine.Reset();
+		Engine.SetScreen( 1024, 768 );
 		Engine.SetPlayerPrefsFile( sPrefsFile );
 		Engine.RegisterScene( "Menu", Scenes.Menu );
 		Engine.RegisterScene( "Level", () => Scenes.Level( bLetThemPlay ) );
