@@ -6,9 +6,7 @@ using System.Collections.Generic;
 
 public enum GameCenterLeaderboardTimeScope
 {
-	Today,
-	Week,
-	AllTime
+	AllTime = 2
 }
 
 public static class GameCenterBinding

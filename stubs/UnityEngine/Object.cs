@@ -107,7 +107,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_GameObject.transform; } }
 		public Camera camera { get { return m_GameObject.camera; } }
 		public Rigidbody rigidbody { get { return m_GameObject.rigidbody; } }
-		public Animation animation { get { return m_GameObject.animation; } }
 		public T GetComponent<T>() where T : Component { return m_GameObject.GetComponent<T>(); }
 	}
 

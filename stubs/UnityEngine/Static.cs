@@ -7,8 +7,8 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, Escape, Space, Return }
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum KeyCode { Escape = 27 }
+	public enum SendMessageOptions { DontRequireReceiver = 1 }
 	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 	public enum QualityLevel { Fastest, Fast, Simple, Good, Beautiful, Fantastic }
 
@@ -104,7 +104,6 @@ namespace UnityEngine
 		public static string GetString( string key ) { return s_Data.TryGetValue( key, out object v ) && v is string s ? s : ""; }
 		public static void SetInt( string key, int value ) { s_Data[key] = value; Save(); }
 		public static void SetString( string key, string value ) { s_Data[key] = value; Save(); }
-		public static void DeleteAll() { s_Data.Clear(); Save(); }
 
 		// One line a key: key, a tab, i or s, a tab, the value (strings with \ and newlines escaped).
 		internal static void Load( string path )
