@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -129,13 +128,9 @@ public class LevelTests
 		PlayerScore score = Assert.Single( Play.Data.m_PlayerScores );
 		Assert.Equal( ( "Alice", Game.Difficultiy.hard ), ( score.m_sName, score.m_Difficultiy ) );
 		Play.Run( host, "tap", "click BackToMenu" );
-		StringWriter output = new StringWriter();
-		TextWriter console = System.Console.Out;
-		System.Console.SetOut( output );
-		Play.Run( host, "click ShowGameCenter" );
-		System.Console.SetOut( console );
-		Assert.Contains( "2_0: ", output.ToString() );
-		Assert.Contains( score.m_iScore.ToString(), output.ToString().Split( "2_0: " )[1].Split( '\n' )[0] );
+		string sPrinted = Play.Printed( host, "click ShowGameCenter" );
+		Assert.Contains( "2_0: ", sPrinted );
+		Assert.Contains( score.m_iScore.ToString(), sPrinted.Split( "2_0: " )[1].Split( '\n' )[0] );
 	}
 
 	[Fact]

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -136,12 +135,7 @@ public class MenuTests
 		Play.Run( host, "wait 0.1" );
 		Assert.True( goButton.active );
 		GameCenterBinding.reportScore( 123456, "9_9" );
-		StringWriter output = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut( output );
-		Play.Run( host, "click ShowGameCenter" );
-		Console.SetOut( console );
-		Assert.Contains( "9_9: 123456", output.ToString() );
+		Assert.Contains( "9_9: 123456", Play.Printed( host, "click ShowGameCenter" ) );
 	}
 
 	[Fact]

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +20,17 @@ static class Play
 	public static void Run( Host host, params string[] lines )
 	{
 		foreach( string line in lines ) Assert.DoesNotContain( "error", host.Run( line ) );
+	}
+
+	/// <summary>Runs a command and returns what the game printed to standard output meanwhile.</summary>
+	public static string Printed( Host host, string line )
+	{
+		StringWriter output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut( output );
+		try { Run( host, line ); }
+		finally { Console.SetOut( console ); }
+		return output.ToString();
 	}
 
 	public static T Find<T>( string name ) where T : Component { return GameObject.Find( name ).GetComponent<T>(); }
