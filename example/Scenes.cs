@@ -18,7 +18,12 @@ public static class Scenes
 
 	static UIButtonMessage_seldatix Button( GameObject goParent, GameObject goTarget, string sFunction, string sMessage )
 	{
-		GameObject go = Make( "Button " + sFunction + " " + sMessage, goParent );
+		return Message( Make( "Button " + sFunction + " " + sMessage, goParent ), goTarget, sFunction, sMessage );
+	}
+
+	// One more message for a click on GO; a click sends each in the order they were added.
+	static UIButtonMessage_seldatix Message( GameObject go, GameObject goTarget, string sFunction, string sMessage )
+	{
 		UIButtonMessage_seldatix b = go.AddComponent<UIButtonMessage_seldatix>();
 		b.target = goTarget;
 		b.functionName = sFunction;
@@ -33,14 +38,16 @@ public static class Scenes
 		return l;
 	}
 
-	// A checkbox with a button beside it for each message; boxes follow the enum order.
+	// A radio group of checkboxes, one for each message, each its own button; boxes follow the enum order.
 	static UICheckbox[] Boxes( GameObject goParent, GameObject goTarget, string sFunction, params string[] sMessages )
 	{
+		GameObject goRoot = Make( sFunction, goParent );
 		UICheckbox[] boxes = new UICheckbox[sMessages.Length];
 		for( int i = 0; i < sMessages.Length; i++ )
 		{
-			boxes[i] = Make( sMessages[i], goParent ).AddComponent<UICheckbox>();
-			Button( goParent, goTarget, sFunction, sMessages[i] );
+			boxes[i] = Make( sMessages[i], goRoot ).AddComponent<UICheckbox>();
+			boxes[i].radioButtonRoot = goRoot.transform;
+			Message( boxes[i].gameObject, goTarget, sFunction, sMessages[i] );
 		}
 		return boxes;
 	}
@@ -65,8 +72,8 @@ public static class Scenes
 		// stays shown.
 		GameObject goTable = Make( "PanelProfiles", null );
 		goTable.AddComponent<UITable>();
-		Button( goTable, goGUI, "SelectMainProfile", "true" );
-		Button( goTable, goGUI, "SelectMainProfile", "false" );
+		// Opening the list for the main profile or for the second player also rebuilds it.
+		foreach( string s in new[] { "true", "false" } ) Message( Button( goTable, goGUI, "SelectMainProfile", s ).gameObject, goGUI, "CreateProfileRows", null );
 		Button( goTable, goGUI, "ShowCreateProfile", null );
 
 		GameObject goMain = Make( "PanelMain", goGUI );

@@ -71,11 +71,12 @@ public class MenuTests
 		Assert.Equal( "Alice", Play.Data.GetCurrentPlayerProfile().m_sName );
 		Assert.True( Checked( "Alice" ) );
 		Assert.False( Checked( "Bob" ) );
-		// The second player can't be the main profile; a second-player pick goes to the play panel.
-		Play.Run( host, "click SelectMainProfile false", "click SelectProfile Bob" );
+		// The second player's list leaves out the main profile; a pick from it goes to the play panel.
+		Play.Run( host, "click SelectMainProfile false" );
+		Assert.Equal( new[] { "Bob" }, RowNames() );
+		Play.Run( host, "click SelectProfile Bob" );
 		Assert.Equal( "Bob", Play.Data.GetSecondPlayer().m_sName );
 		Assert.False( Play.Data.SetSecondPlayer( "Alice" ) );
-		Play.Run( host, "click SelectProfile Bob" );
 		Assert.True( Play.Menu.m_goPlayPanel.active );
 		Assert.Equal( "Bob", Play.Menu.m_HumanPlayerLabel.text );
 	}
@@ -98,12 +99,14 @@ public class MenuTests
 	public void ModeOpponentAndDifficultyAreStoredAndChecked()
 	{
 		Host host = Play.Start( Play.Profile );
+		Play.Run( host, "click SetCurrentPlayScreenStuff" );
+		Assert.EndsWith( "checked: Classic, CPU, Medium", host.Show() );
+		// A click on a box checks it alone in its group.
 		Play.Run( host, "click SelectGameMode 100Stones", "click SelectOpponent HUMAN", "click SelectDifficulty Easy" );
+		Assert.EndsWith( "checked: 100Stones, HUMAN, Easy", host.Show() );
 		PlayerProfile p = Play.Data.GetCurrentPlayerProfile();
 		Assert.Equal( ( Game.GameMode.hundretballs, Game.Opponent.Human, Game.Difficultiy.easy ), ( p.m_iGameMode, p.m_iOpponent, p.m_iDifficulti ) );
 		Assert.Equal( "Profile;Alice;0;2;1;", PlayerPrefs.GetString( "Conn43DPlayerProfiles" ) );
-		Play.Run( host, "click SetCurrentPlayScreenStuff" );
-		Assert.EndsWith( "checked: 100Stones, HUMAN, Easy", host.Show() );
 	}
 
 	[Fact]

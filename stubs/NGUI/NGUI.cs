@@ -7,9 +7,22 @@ public class UILabel : MonoBehaviour
 	public string text = "";
 }
 
+// A click checks the box; in a radio group (the boxes under radioButtonRoot) it unchecks the others.
 public class UICheckbox : MonoBehaviour
 {
 	public bool isChecked;
+	public Transform radioButtonRoot;
+
+	void OnClick()
+	{
+		isChecked = radioButtonRoot != null || !isChecked;
+		if( radioButtonRoot == null ) return;
+		foreach( Transform child in radioButtonRoot.m_Children )
+		{
+			UICheckbox box = child.GetComponent<UICheckbox>();
+			if( box != null && box != this ) box.isChecked = false;
+		}
+	}
 }
 
 // Lays its children out in a column, one unit apart, when asked.
