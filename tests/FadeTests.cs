@@ -27,13 +27,18 @@ public class FadeTests
 		return boxes;
 	}
 
-	void Click( string sFunction, string sMessage )
+	UIButtonMessage_seldatix Button( string sFunction, string sMessage )
 	{
 		UIButtonMessage_seldatix b = new GameObject( "Button" ).AddComponent<UIButtonMessage_seldatix>();
 		b.target = m_Fades.gameObject;
 		b.functionName = sFunction;
 		b.Message = sMessage;
-		Engine.Click( b.gameObject );
+		return b;
+	}
+
+	void Click( string sFunction, string sMessage )
+	{
+		Engine.Click( Button( sFunction, sMessage ).gameObject );
 		Engine.Frame();
 	}
 
@@ -61,10 +66,7 @@ public class FadeTests
 		m_Fades.m_PrefabSecondProfileSelectionRow = Play.Menu.m_PrefabProfileSelectionRow;
 		m_Fades.m_RootProfileSelection = new GameObject( "Rows" );
 		m_Fades.m_RootSecondProfileSelection = new GameObject( "SecondRows" );
-		m_Fades.m_ProfileCreateButton = new GameObject( "CreateButton" ).AddComponent<UIButtonMessage_seldatix>();
-		m_Fades.m_ProfileCreateButton.target = m_Fades.gameObject;
-		m_Fades.m_ProfileCreateButton.functionName = "CreateAndSelect";
-		m_Fades.m_ProfileCreateButton.Message = "Main";
+		m_Fades.m_ProfileCreateButton = Button( "CreateAndSelect", "Main" );
 	}
 
 	void Type( string sName ) { GameObject.Find( "InputName" ).GetComponent<UILabel>().text = sName; }
