@@ -104,7 +104,8 @@ public class BuildLevel : MonoBehaviour {
 				}
 				else
 				{
-					
+					// A shorter serialized array grows to hold the new cylinder.
+					System.Array.Resize( ref m_goCylinderInst, iCounter + 1 );
 					m_goCylinderInst[ iCounter ]	= (GameObject)Instantiate  ( m_goCylinder, v3StartPos + new Vector3(x * m_fDistance, 0, z * m_fDistance ), Quaternion.identity  ); 
 					m_Cylinder[ iCounter] = m_goCylinderInst[ iCounter].GetComponent<Cylinder>();
 						m_goCylinderInst[iCounter].transform.parent = transform;

@@ -267,6 +267,8 @@ public class GUIFunk : MonoBehaviour
 			m_goPlayPanel.SetActiveRecursively( true );
 			SetHumanPlayer();
 		}
+		// Rebuilt once the new profile is chosen, so the checks and delete buttons follow it.
+		CreateProfileRows();
 	}
 	
 	

@@ -298,9 +298,8 @@ public class GUIfunctions : MonoBehaviour
 			GetGameData();
 		}
 	
-		// The loop counts the profiles but indexes m_ProfileRows, so both lists must be the same
-		// length and in the same order.
-		for( int i = 0; i < m_GameData.m_PlayerProfile.Count; i++ ) //every profile need to be prooved for being active
+		// Each built row is checked by its name, so rows and stored profiles need not match in number.
+		for( int i = 0; i < m_ProfileRows.Count; i++ ) //every profile need to be prooved for being active
 		{
 			if( m_bSelectMainProfile )
 			{
@@ -315,9 +314,8 @@ public class GUIfunctions : MonoBehaviour
 			}
 			else
 			{
-				// In second-player mode GetSecondPlayer's result is used without a null check. A
-				// second player must already be set.
-				if( m_GameData.GetSecondPlayer().m_sName == m_ProfileRows[i].m_ProfilenameLabel.text )
+				// With no second player set yet, no row is checked.
+				if( m_GameData.GetSecondPlayer() != null && m_GameData.GetSecondPlayer().m_sName == m_ProfileRows[i].m_ProfilenameLabel.text )
 				{
 					m_ProfileRows[i].m_Checkbox.isChecked = true;
 				}
@@ -330,7 +328,7 @@ public class GUIfunctions : MonoBehaviour
 			if( m_bSelectMainProfile )
 			{
 				m_ProfileRows[i].m_goDelButton.SetActiveRecursively( true ); //Dont wanna have the delete button on the Human Vs Human part
-				// Runs inside the loop, so with zero profiles the Next button is left as it was.
+				// Runs inside the loop, so with zero rows the Next button is left as it was.
 				m_goPlayerSelectionNext.SetActiveRecursively( false ); 
 			}
 			else

@@ -866,8 +866,8 @@ private void CalcScore(Cylinder C)
                 FIARList.Add(FIAR2);
             }
         }
-        // Drops duplicate lines and lines that point the opposite way, so one row is not counted
-        // from both its ends.
+        // Drops duplicate lines and the same line found from its other end, so one row is not
+        // counted from both its ends.
         for (int ii = FIARList.Count - 1; ii >= 0; ii--)
         {
              for (int i = FIARList.Count - 1; i >= 0; i--)
@@ -877,7 +877,7 @@ private void CalcScore(Cylinder C)
                      FIARList.RemoveAt(i);
                      break;
                  }
-                 else if (FIARList[ii].v3Dir == FIARList[i].v3Dir * -1)
+                 else if (FIARList[ii].v3Dir == FIARList[i].v3Dir * -1 && FIARList[ii].v3Pos == FIARList[i].v3Pos + FIARList[i].v3Dir * 3)
                  {
                      FIARList.RemoveAt(i);
                      break;

@@ -110,6 +110,23 @@ public class FadeTests
 	}
 
 	[Fact]
+	public void TheProfileListChecksTheMainProfileOrTheSecondPlayer()
+	{
+		// Alice is stored, but no row is built yet.
+		Click( "SetActiveProfile", "true" );
+		Click( "CreateProfileRows", null );
+		Click( "SetActiveProfile", "false" );
+		GUIProfileRow row = m_Fades.m_ProfileRows[0];
+		Assert.False( row.m_Checkbox.isChecked );
+		Assert.False( row.m_goDelButton.active );
+		Assert.True( m_Fades.m_goPlayerSelectionNext.active );
+		Click( "SetActiveProfile", "true" );
+		Assert.True( row.m_Checkbox.isChecked );
+		Assert.True( row.m_goDelButton.active );
+		Assert.Empty( Engine.Errors );
+	}
+
+	[Fact]
 	public void OpponentNextGoesToTheSecondPlayerListOrToTheDifficulty()
 	{
 		Play.Run( m_Host, "click ShowCreateProfile", "type Bob", "click CreateAndSelect" );

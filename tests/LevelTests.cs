@@ -55,6 +55,16 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void FullBoardCountsANewRowBesideAnOppositeOne()
+	{
+		Host host = Play.Level( "FullBoard", "HUMAN", "Easy" );
+		// Alice's row along x at z 0 and her diagonal come first; her last ball, in the middle of
+		// the row along x at z 3, makes a third.
+		Play.Moves( host, "0 0", "0 1", "1 0", "0 2", "2 0", "1 2", "3 0", "2 1", "1 1", "3 1", "2 2", "3 2", "3 3", "0 1", "0 3", "0 2", "2 3", "1 2", "1 3" );
+		Assert.Equal( new[] { 3, 0 }, GameStats.m_iPlayerRows );
+	}
+
+	[Fact]
 	public void HundredStonesRemovesEachBallOfARowOnce()
 	{
 		Host host = Play.Level( "100Stones", "HUMAN", "Easy" );

@@ -100,10 +100,10 @@ public class MenuTests
 	{
 		Host host = Play.Start( Play.Profile );
 		Play.Run( host, "click SetCurrentPlayScreenStuff" );
-		Assert.EndsWith( "checked: Classic, CPU, Medium", host.Show() );
+		Assert.EndsWith( "checked: Classic, CPU, Medium, Alice", host.Show() );
 		// A click on a box checks it alone in its group.
 		Play.Run( host, "click SelectGameMode 100Stones", "click SelectOpponent HUMAN", "click SelectDifficulty Easy" );
-		Assert.EndsWith( "checked: 100Stones, HUMAN, Easy", host.Show() );
+		Assert.EndsWith( "checked: 100Stones, HUMAN, Easy, Alice", host.Show() );
 		PlayerProfile p = Play.Data.GetCurrentPlayerProfile();
 		Assert.Equal( ( Game.GameMode.hundretballs, Game.Opponent.Human, Game.Difficultiy.easy ), ( p.m_iGameMode, p.m_iOpponent, p.m_iDifficulti ) );
 		Assert.Equal( "Profile;Alice;0;2;1;", PlayerPrefs.GetString( "Conn43DPlayerProfiles" ) );
