@@ -249,9 +249,6 @@ public class GUIFunk : MonoBehaviour
 		
 		PlayerProfile PP = new PlayerProfile();
 		PP.m_sName = name;
-		// The row is built before the profile is added. In second-player mode a row whose name
-		// matches the current player is skipped.
-		CreateSingleProfileRow( name );
 
 		PanelDeactivate();
 		if( m_bSelectMainProfile )
@@ -267,7 +264,9 @@ public class GUIFunk : MonoBehaviour
 			m_goPlayPanel.SetActiveRecursively( true );
 			SetHumanPlayer();
 		}
-		// Rebuilt once the new profile is chosen, so the checks and delete buttons follow it.
+		// The rows, the new one among them, are rebuilt once the new profile is chosen, so the
+		// checks and delete buttons follow it. In second-player mode the current player's row is
+		// left out.
 		CreateProfileRows();
 	}
 	
